@@ -617,14 +617,17 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                 AlphaPad ap = (AlphaPad)sender;
                 string strResult = ap.SelectedText.Trim();
                 // An empty entry confirmed with OK keeps the pad open. The text box is still
-                // updated, so the placeholder shows meanwhile.
+                // updated, so the placeholder shows meanwhile. Cancel leaves the text box as it is.
                 if (ap.DialogResult == System.Windows.Forms.DialogResult.OK && string.IsNullOrEmpty(strResult))
                 {
                     GTPUMessageBox.Show(this, null, _tpsRM.GetString("VIEWTIMESERVER_TEXT_EMPTYADDRESS"), _tpsRM.GetString("VIEWRDA_TXT_WARNING"), MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
                     e.Cancel = true;
                 }
-                _tbTimeServer.Text = (strResult != string.Empty) ? strResult : _infoTxt;
-                _isWindowDirty = true;
+                if (ap.DialogResult == System.Windows.Forms.DialogResult.OK)
+                {
+                    _tbTimeServer.Text = (strResult != string.Empty) ? strResult : _infoTxt;
+                    _isWindowDirty = true;
+                }
             }
             catch (Exception ex)
             {
@@ -887,7 +890,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                         }
                         else
                         {
-                            GTPUMessageBox.Show(this, null, _tpsRM.GetString("VIEWTIMESERVER_TXT_TIMEZONE_STRINGEMPTY_MSG"), _tpsRM.GetString("VIEWRDA_TXT_WARNING"), MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
+                            GTPUMessageBox.Show(this, null, _tpsRM.GetString("VIEWTIMESERVER_TXT_EMPTYSTRING"), _tpsRM.GetString("VIEWRDA_TXT_WARNING"), MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
                         }
                     }
                     _isWindowDirty = false;

@@ -31,9 +31,10 @@ namespace RegionalSettings.Tests
 
         public void Dispose()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            // A page that is closed may show a message box in turn.
+            while (Application.OpenForms.Count > 0)
             {
-                form.Dispose();
+                Application.OpenForms[0].Dispose();
             }
         }
 
@@ -86,11 +87,11 @@ namespace RegionalSettings.Tests
         }
 
         /// <summary>The visible button of a window with this text.</summary>
-        protected static ButtonBase Find(Control root, string text)
+        protected static Button Find(Control root, string text)
         {
             foreach (Control child in root.Controls)
             {
-                ButtonBase found = child.Text == text && child is ButtonBase ? (ButtonBase)child : Find(child, text);
+                Button found = child.Text == text && child is Button ? (Button)child : Find(child, text);
                 if (found != null)
                 {
                     return found;
