@@ -562,6 +562,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             {
                 _tbTimeServer.Text = _infoTxt;
                 _time = _controller.Time;
+                this.UpdateDateFields();
                 this.EnableManualSettings();
             }
             catch (Exception ex)
@@ -1515,8 +1516,6 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                 DecreamentValue();
             }
             this.Invalidate();
-            // The interval is never set back to 1000 in this class, so after the first hold every
-            // later press repeats at 500 ms.
             _timer1.Interval = 500;
         }
 
@@ -1524,66 +1523,77 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
 
         #region MouseUpEvents
         /// <summary>
-        /// Releasing a button stops the timer and applies one more step. A quick tap shorter than
-        /// the first timer interval therefore still changes the value by exactly one.
+        /// Releasing a button stops the timer, sets the first repeat back to 1 s and applies one
+        /// more step. A quick tap shorter than the first timer interval therefore still changes
+        /// the value by exactly one.
         /// </summary>
         private void _btDayMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             DecreamentValue();
         }
 
         private void _btDayPluseMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             IncreamentValue();
         }
 
         private void _btHourMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             DecreamentValue();
         }
 
         private void _btHourPlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             IncreamentValue();
         }
 
         private void _btMinuteMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             DecreamentValue();
         }
 
         private void _btMinutePlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             IncreamentValue();
         }
 
         private void _btYearMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             DecreamentValue();
         }
 
         private void _btYearPlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             IncreamentValue();
         }
 
         private void _btMonthPlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             IncreamentValue();
         }
 
         private void _btMonthMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
+            _timer1.Interval = 1000;
             DecreamentValue();
         }
 
@@ -1613,10 +1623,9 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                     break;
                 case "_btHourPlus":
                     // Wrap the hour within the same day instead of rolling into the next date. For
-                    // example, 23:40 on the 5th goes to 00:40 on the 5th (+1 day, -23 hours).
+                    // example, 23:40 on the 5th goes to 00:40 on the 5th (-23 hours).
                     if (_time.Hour == 23)
                     {
-                        _time = _time.AddDays(1);
                         _time = _time.AddHours(-23);
                     }
                     else
@@ -1625,11 +1634,10 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                     }
                     break;
                 case "_btMinutePlus":
-                    // Wrap the minute within the same hour. For example, 14:59 goes to 14:00 (+1
-                    // hour, -59 minutes), so the hour and date stay unchanged.
+                    // Wrap the minute within the same hour. For example, 14:59 goes to 14:00 (-59
+                    // minutes), so the hour and date stay unchanged.
                     if (_time.Minute == 59)
                     {
-                        _time = _time.AddHours(1);
                         _time = _time.AddMinutes(-59);
                     }
                     else
@@ -1659,10 +1667,9 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                     break;
                 case "_btHourMinus":
                     // Mirror of the hour wrap. For example, 00:40 on the 5th goes to 23:40 on the
-                    // 5th (-1 day, +23 hours).
+                    // 5th (+23 hours).
                     if (_time.Hour == 0)
                     {
-                        _time = _time.AddDays(-1);
                         _time = _time.AddHours(23);
                     }
                     else
@@ -1671,11 +1678,9 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                     }
                     break;
                 case "_btMinuteMinus":
-                    // Mirror of the minute wrap. For example, 14:00 goes to 14:59 (-1 hour, +59
-                    // minutes).
+                    // Mirror of the minute wrap. For example, 14:00 goes to 14:59 (+59 minutes).
                     if (_time.Minute == 0)
                     {
-                        _time = _time.AddHours(-1);
                         _time = _time.AddMinutes(59);
                     }
                     else

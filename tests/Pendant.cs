@@ -1,6 +1,7 @@
 // Test helpers: open the page as the example host does, and read what it shows.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -19,6 +20,9 @@ namespace RegionalSettings.Tests
     {
         protected static readonly TpsResourceManager Texts = new TpsResourceManager();
         protected readonly Controller Controller = new Controller();
+        /// <summary>What reached the controller since the page opened: the commands it printed.</summary>
+        protected readonly StringWriter Sent = new StringWriter();
+        private readonly TextWriter _out = Console.Out;
 
         protected Pendant()
         {
@@ -27,6 +31,7 @@ namespace RegionalSettings.Tests
             Controller.SetTimeZone(string.Empty);
             Controller.SetTimeServer(string.Empty);
             Controller.SetTime(DateTime.Now, true);
+            Console.SetOut(Sent);
         }
 
         public void Dispose()
@@ -36,6 +41,7 @@ namespace RegionalSettings.Tests
             {
                 Application.OpenForms[0].Dispose();
             }
+            Console.SetOut(_out);
         }
 
         protected static string Placeholder
@@ -44,12 +50,13 @@ namespace RegionalSettings.Tests
         }
 
         /// <summary>Creates, installs and shows the page, and uninstalls it when it closes.</summary>
-        protected static TpsControlPanelRegionalSettings Open()
+        protected TpsControlPanelRegionalSettings Open()
         {
             TpsControlPanelRegionalSettings page = new TpsControlPanelRegionalSettings();
             page.Install(null, null);
             page.FormClosed += delegate { page.Uninstall(); };
             page.Show();
+            Sent.GetStringBuilder().Clear();
             return page;
         }
 
@@ -84,6 +91,33 @@ namespace RegionalSettings.Tests
         protected static string Message(string captionKey, string textKey, params object[] args)
         {
             return Texts.GetString(captionKey) + ": " + string.Format(Texts.GetString(textKey), args);
+        }
+
+        private static void Raise(object target, string method, EventArgs e)
+        {
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { e });
+        }
+
+        protected static void Press(object page, string button)
+        {
+            Raise(Field<Control>(page, button), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+        }
+
+        protected static void Release(object page, string button)
+        {
+            Raise(Field<Control>(page, button), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+        }
+
+        protected static void Tap(object page, string button)
+        {
+            Press(page, button);
+            Release(page, button);
+        }
+
+        /// <summary>One tick of the page's repeat timer.</summary>
+        protected static void Tick(object page)
+        {
+            Raise(Field<Timer>(page, "_timer1"), "OnTick", EventArgs.Empty);
         }
 
         /// <summary>The visible button of a window with this text.</summary>
