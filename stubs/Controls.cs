@@ -108,12 +108,30 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             {
                 buttonTexts[i] = words[i].Value;
             }
-            new GTPUMessageBox(text, caption, buttonTexts, closed).Show();
+            ShowOver(parent, new GTPUMessageBox(text, caption, buttonTexts, closed));
         }
 
         public static void Show(Control parent, EventHandler closed, string text, string caption, MessageBoxIcon icon, string[] buttonTexts, object tag)
         {
-            new GTPUMessageBox(text, caption, buttonTexts, closed) { Tag = tag }.Show();
+            ShowOver(parent, new GTPUMessageBox(text, caption, buttonTexts, closed) { Tag = tag });
+        }
+
+        // A box raised while its page is still being built is shown with the page, in front of it.
+        private static void ShowOver(Control parent, GTPUMessageBox box)
+        {
+            Form page = parent.FindForm();
+            if (page == null || page.Visible)
+            {
+                box.Show();
+                return;
+            }
+            EventHandler shown = null;
+            shown = delegate
+            {
+                page.VisibleChanged -= shown;
+                box.Show();
+            };
+            page.VisibleChanged += shown;
         }
     }
 
