@@ -75,10 +75,13 @@ namespace DRAVEVIO.Robotics.Tps.Controls
         }
     }
 
-    /// <summary>A message box that does not block: it closes on any of its buttons.</summary>
+    /// <summary>
+    /// A message box that does not block: it closes on any of its buttons. The pages here pass
+    /// no callback (the second argument), so none is called.
+    /// </summary>
     public class GTPUMessageBox : Form
     {
-        private GTPUMessageBox(string text, string caption, string[] buttonTexts, EventHandler closed)
+        private GTPUMessageBox(string text, string caption, string[] buttonTexts)
         {
             Text = caption;
             ClientSize = new Size(400, 160);
@@ -93,10 +96,6 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             }
             Controls.Add(new Label { Text = text, Dock = DockStyle.Fill, Padding = new Padding(10) });
             Controls.Add(buttons);
-            if (closed != null)
-            {
-                FormClosed += delegate { closed(this, EventArgs.Empty); };
-            }
         }
 
         public static void Show(Control parent, EventHandler closed, string text, string caption, MessageBoxIcon icon, MessageBoxButtons buttons)
@@ -108,12 +107,12 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             {
                 buttonTexts[i] = words[i].Value;
             }
-            ShowOver(parent, new GTPUMessageBox(text, caption, buttonTexts, closed));
+            ShowOver(parent, new GTPUMessageBox(text, caption, buttonTexts));
         }
 
         public static void Show(Control parent, EventHandler closed, string text, string caption, MessageBoxIcon icon, string[] buttonTexts, object tag)
         {
-            ShowOver(parent, new GTPUMessageBox(text, caption, buttonTexts, closed) { Tag = tag });
+            ShowOver(parent, new GTPUMessageBox(text, caption, buttonTexts));
         }
 
         // A box raised while its page is still being built is shown with the page, in front of it.

@@ -104,7 +104,8 @@ namespace RegionalSettings.Tests
             var page = Open();
             Field<RadioButton>(page, "_rbManualSetting").PerformClick();
             Tap(page, "_btYearPlus");
-            page.Close();
+            page.Dispose();
+            page.Uninstall();
             Assert.Equal(string.Empty, Controller.GetTimeServer());
             Assert.Equal("2031-03-04 05:06", Controller.Time.ToString("yyyy-MM-dd HH:mm"));
             string[] sent = Sent.ToString().Trim().Split('\n');
