@@ -2,6 +2,7 @@
 // windows that let a page run on a desktop. Not the real pendant framework.
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -13,7 +14,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
     /// </summary>
     public class GTPUMasterDialog : Form
     {
-        private readonly FlowLayoutPanel _commandBar = new FlowLayoutPanel();
+        private readonly FlowLayoutPanel _commandBar = NewButtonBar();
         private readonly System.Windows.Forms.Button _actionItem = new System.Windows.Forms.Button();
         private readonly System.Windows.Forms.Button _cancelItem = new System.Windows.Forms.Button();
 
@@ -21,9 +22,6 @@ namespace DRAVEVIO.Robotics.Tps.Controls
         {
             ClientSize = new Size(640, 390);
             MainPanel = new Panel { Dock = DockStyle.Fill };
-            _commandBar.Dock = DockStyle.Bottom;
-            _commandBar.Height = 40;
-            _commandBar.FlowDirection = FlowDirection.RightToLeft;
             _cancelItem.Text = "Cancel";
             _cancelItem.Click += (sender, e) => CancelItem_Click(sender, e);
             _actionItem.Text = "OK";
@@ -62,6 +60,12 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             Close();
         }
 
+        /// <summary>A bar of buttons along the bottom of a window, the first added on the right.</summary>
+        internal static FlowLayoutPanel NewButtonBar()
+        {
+            return new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             if (Menu != null)
@@ -87,7 +91,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             ClientSize = new Size(400, 160);
             StartPosition = FormStartPosition.CenterScreen;
             TopMost = true;
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
+            FlowLayoutPanel buttons = GTPUMasterDialog.NewButtonBar();
             foreach (string buttonText in buttonTexts)
             {
                 System.Windows.Forms.Button button = new System.Windows.Forms.Button { Text = buttonText };
@@ -101,12 +105,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
         public static void Show(Control parent, EventHandler closed, string text, string caption, MessageBoxIcon icon, MessageBoxButtons buttons)
         {
             // The buttons' texts are the words of the enum's name: OKCancel gives OK and Cancel.
-            MatchCollection words = Regex.Matches(buttons.ToString(), "OK|[A-Z][a-z]+");
-            string[] buttonTexts = new string[words.Count];
-            for (int i = 0; i < words.Count; i++)
-            {
-                buttonTexts[i] = words[i].Value;
-            }
+            string[] buttonTexts = Regex.Matches(buttons.ToString(), "OK|[A-Z][a-z]+").Cast<Match>().Select(word => word.Value).ToArray();
             ShowOver(parent, new GTPUMessageBox(text, caption, buttonTexts));
         }
 
@@ -144,7 +143,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             ClientSize = new Size(400, 80);
             StartPosition = FormStartPosition.CenterScreen;
             TopMost = true;
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
+            FlowLayoutPanel buttons = GTPUMasterDialog.NewButtonBar();
             AddButton(buttons, "Cancel", DialogResult.Cancel);
             AddButton(buttons, "OK", DialogResult.OK);
             Controls.Add(_textBox);

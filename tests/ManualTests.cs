@@ -7,12 +7,6 @@ namespace RegionalSettings.Tests
 {
     public class ManualTests : Pendant
     {
-        private static void Pick(object page, string combo, string text)
-        {
-            ComboBox box = Field<ComboBox>(page, combo);
-            box.SelectedIndex = box.FindStringExact(text);
-        }
-
         private static string[] Zones(object page)
         {
             return Field<ComboBox>(page, "_cbTimeZones").Items.Cast<string>().ToArray();

@@ -93,6 +93,13 @@ namespace RegionalSettings.Tests
             return Texts.GetString(captionKey) + ": " + string.Format(Texts.GetString(textKey), args);
         }
 
+        /// <summary>Selects the entry with this text in one of the page's combo boxes.</summary>
+        protected static void Pick(object page, string combo, string text)
+        {
+            ComboBox box = Field<ComboBox>(page, combo);
+            box.SelectedIndex = box.FindStringExact(text);
+        }
+
         private static void Raise(object target, string method, EventArgs e)
         {
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { e });

@@ -29,7 +29,7 @@ namespace RegionalSettings.Tests
             Assert.Equal(Enumerable.Repeat(denied, PlusMinus.Length + 1), TakeMessages());
             Assert.Equal(shown, Shown(page));
 
-            Field<ComboBox>(page, "_cbCountry").SelectedIndex = Field<ComboBox>(page, "_cbCountry").FindStringExact("Portugal");
+            Pick(page, "_cbCountry", "Portugal");
             page.Dispose();
             Assert.Equal(string.Empty, Sent.ToString());
         }
