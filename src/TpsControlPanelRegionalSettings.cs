@@ -39,7 +39,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             try
             {
                 _controller = new Controller();
-                _GetUASInfo();
+                GetUASInfo();
                 InitializeComponent();
                 InitializeTexts();
                 InitializeAllSettings();
@@ -339,7 +339,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             else
             {
                 _btDayPlus.MouseDown += new System.Windows.Forms.MouseEventHandler(_btDayPlusMouseDown);
-                _btDayPlus.MouseUp += new System.Windows.Forms.MouseEventHandler(_btDayPluseMouseUp);
+                _btDayPlus.MouseUp += new System.Windows.Forms.MouseEventHandler(_btDayPlusMouseUp);
                 _btDayMinus.MouseDown += new System.Windows.Forms.MouseEventHandler(_btDayMinusMouseDown);
                 _btDayMinus.MouseUp += new System.Windows.Forms.MouseEventHandler(_btDayMinusMouseUp);
                 _btYearMinus.MouseDown += new System.Windows.Forms.MouseEventHandler(_btYearMinusMouseDown);
@@ -1168,7 +1168,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         /// <summary>
         /// Gets the UAS info.
         /// </summary>
-        private void _GetUASInfo()
+        private void GetUASInfo()
         {
             try
             {
@@ -1183,11 +1183,11 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             }
             catch (GeneralException taps)
             {
-                ExceptionHelp.ReThrowException(this, "_GetUASInfo", taps);
+                ExceptionHelp.ReThrowException(this, "GetUASInfo", taps);
             }
             catch (Exception genEx)
             {
-                ExceptionHelp.GenerateException(this, "_GetUASInfo", genEx);
+                ExceptionHelp.GenerateException(this, "GetUASInfo", genEx);
             }
         }
         #endregion
@@ -1509,11 +1509,11 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             if (_mouseDown)
             {
-                IncreamentValue();
+                IncrementValue();
             }
             else
             {
-                DecreamentValue();
+                DecrementValue();
             }
             this.Invalidate();
             _timer1.Interval = 500;
@@ -1531,70 +1531,70 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            DecreamentValue();
+            DecrementValue();
         }
 
-        private void _btDayPluseMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void _btDayPlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            IncreamentValue();
+            IncrementValue();
         }
 
         private void _btHourMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            DecreamentValue();
+            DecrementValue();
         }
 
         private void _btHourPlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            IncreamentValue();
+            IncrementValue();
         }
 
         private void _btMinuteMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            DecreamentValue();
+            DecrementValue();
         }
 
         private void _btMinutePlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            IncreamentValue();
+            IncrementValue();
         }
 
         private void _btYearMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            DecreamentValue();
+            DecrementValue();
         }
 
         private void _btYearPlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            IncreamentValue();
+            IncrementValue();
         }
 
         private void _btMonthPlusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            IncreamentValue();
+            IncrementValue();
         }
 
         private void _btMonthMinusMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             _timer1.Enabled = false;
             _timer1.Interval = 1000;
-            DecreamentValue();
+            DecrementValue();
         }
 
         #endregion
@@ -1605,7 +1605,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         /// Applies one step to the field picked by the last button pressed (_ch). An unknown _ch
         /// changes nothing but still marks the page dirty.
         /// </summary>
-        private void IncreamentValue()
+        private void IncrementValue()
         {
             switch (_ch)
             {
@@ -1652,7 +1652,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             _isWindowDirty = true;
         }
 
-        private void DecreamentValue()
+        private void DecrementValue()
         {
             switch (_ch)
             {
