@@ -70,13 +70,13 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                label5.Text = _tpsRM.GetString("COMMON_TXT_HOUR");
+                _lbHourTitle.Text = _tpsRM.GetString("COMMON_TXT_HOUR");
                 _gbTime.Title = _tpsRM.GetString("COMMON_TXT_TIME");
-                label2.Text = _tpsRM.GetString("COMMON_TXT_YEAR");
-                label3.Text = _tpsRM.GetString("COMMON_TXT_MONTH");
-                label4.Text = _tpsRM.GetString("COMMON_TXT_DAY");
+                _lbYearTitle.Text = _tpsRM.GetString("COMMON_TXT_YEAR");
+                _lbMonthTitle.Text = _tpsRM.GetString("COMMON_TXT_MONTH");
+                _lbDayTitle.Text = _tpsRM.GetString("COMMON_TXT_DAY");
                 _gbDate.Title = _tpsRM.GetString("COMMON_TXT_DATE");
-                label6.Text = _tpsRM.GetString("COMMON_TXT_MINUTE");
+                _lbMinuteTitle.Text = _tpsRM.GetString("COMMON_TXT_MINUTE");
 
 
         // These strings fill the static placeholder keys that NetworkSettings.Countries adds. This
@@ -161,18 +161,18 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             _btYearPlus = new DRAVEVIO.Robotics.Tps.Windows.Forms.Button();
             _btYearMinus = new DRAVEVIO.Robotics.Tps.Windows.Forms.Button();
             _lbYear = new System.Windows.Forms.Label();
-            label4 = new System.Windows.Forms.Label();
-            label3 = new System.Windows.Forms.Label();
-            label2 = new System.Windows.Forms.Label();
+            _lbDayTitle = new System.Windows.Forms.Label();
+            _lbMonthTitle = new System.Windows.Forms.Label();
+            _lbYearTitle = new System.Windows.Forms.Label();
             _gbTime = new DRAVEVIO.Robotics.Tps.Windows.Forms.GroupBox();
             _btMinutePlus = new DRAVEVIO.Robotics.Tps.Windows.Forms.Button();
             _btMinuteMinus = new DRAVEVIO.Robotics.Tps.Windows.Forms.Button();
             _lbMinute = new System.Windows.Forms.Label();
-            label6 = new System.Windows.Forms.Label();
+            _lbMinuteTitle = new System.Windows.Forms.Label();
             _btHourPlus = new DRAVEVIO.Robotics.Tps.Windows.Forms.Button();
             _btHourMinus = new DRAVEVIO.Robotics.Tps.Windows.Forms.Button();
             _lbHour = new System.Windows.Forms.Label();
-            label5 = new System.Windows.Forms.Label();
+            _lbHourTitle = new System.Windows.Forms.Label();
             _lbTimeServer = new System.Windows.Forms.Label();
             _gbSetting = new DRAVEVIO.Robotics.Tps.Windows.Forms.GroupBox();
             _tbTimeServer = new System.Windows.Forms.TextBox();
@@ -199,9 +199,9 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             _gbDate.Controls.Add(_btYearPlus);
             _gbDate.Controls.Add(_btYearMinus);
             _gbDate.Controls.Add(_lbYear);
-            _gbDate.Controls.Add(label4);
-            _gbDate.Controls.Add(label3);
-            _gbDate.Controls.Add(label2);
+            _gbDate.Controls.Add(_lbDayTitle);
+            _gbDate.Controls.Add(_lbMonthTitle);
+            _gbDate.Controls.Add(_lbYearTitle);
             _gbDate.Name = "gbDate";
             _gbDate.Location = new System.Drawing.Point(6, 180);
             _gbDate.Size = new System.Drawing.Size(366, 138);
@@ -265,31 +265,31 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             _lbYear.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             _lbYear.Font = TpsFont.Font12b;
             
-            label4.Location = new System.Drawing.Point(272, 25);
-            label4.Size = new System.Drawing.Size(63, 20);
-            label4.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-            label4.Font = TpsFont.Font12b;
+            _lbDayTitle.Location = new System.Drawing.Point(272, 25);
+            _lbDayTitle.Size = new System.Drawing.Size(63, 20);
+            _lbDayTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            _lbDayTitle.Font = TpsFont.Font12b;
             
-            label3.Location = new System.Drawing.Point(148, 25);
-            label3.Size = new System.Drawing.Size(63, 20);
-            label3.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-            label3.Font = TpsFont.Font12b;
+            _lbMonthTitle.Location = new System.Drawing.Point(148, 25);
+            _lbMonthTitle.Size = new System.Drawing.Size(63, 20);
+            _lbMonthTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            _lbMonthTitle.Font = TpsFont.Font12b;
 
-            label2.Location = new System.Drawing.Point(32, 25);
-            label2.Size = new System.Drawing.Size(63, 20);
-            label2.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-            label2.Font = TpsFont.Font12b;
+            _lbYearTitle.Location = new System.Drawing.Point(32, 25);
+            _lbYearTitle.Size = new System.Drawing.Size(63, 20);
+            _lbYearTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            _lbYearTitle.Font = TpsFont.Font12b;
             //
             // groupBoxTime
             //
             _gbTime.Controls.Add(_btMinutePlus);
             _gbTime.Controls.Add(_btMinuteMinus);
             _gbTime.Controls.Add(_lbMinute);
-            _gbTime.Controls.Add(label6);
+            _gbTime.Controls.Add(_lbMinuteTitle);
             _gbTime.Controls.Add(_btHourPlus);
             _gbTime.Controls.Add(_btHourMinus);
             _gbTime.Controls.Add(_lbHour);
-            _gbTime.Controls.Add(label5);
+            _gbTime.Controls.Add(_lbHourTitle);
             _gbTime.Name = "groupBoxTime";
             _gbTime.Location = new System.Drawing.Point(378, 180);
             _gbTime.Size = new System.Drawing.Size(255, 138);
@@ -306,10 +306,10 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             _lbMinute.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             _lbMinute.Font = TpsFont.Font12b;
 
-            label6.Location = new System.Drawing.Point(134, 25);
-            label6.Size = new System.Drawing.Size(106, 20);
-            label6.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-            label6.Font = TpsFont.Font12b;
+            _lbMinuteTitle.Location = new System.Drawing.Point(134, 25);
+            _lbMinuteTitle.Size = new System.Drawing.Size(106, 20);
+            _lbMinuteTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            _lbMinuteTitle.Font = TpsFont.Font12b;
             
             _btHourPlus.Location = new System.Drawing.Point(69, 72);
             _btHourPlus.Size = new System.Drawing.Size(48, 48);
@@ -359,10 +359,10 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                 _btHourMinus.MouseDown += new System.Windows.Forms.MouseEventHandler(_btHourMinusMouseDown);
                 _btHourMinus.MouseUp += new System.Windows.Forms.MouseEventHandler(_btHourMinusMouseUp);
             }
-            label5.Location = new System.Drawing.Point(12, 25);
-            label5.Size = new System.Drawing.Size(106, 20);
-            label5.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-            label5.Font = TpsFont.Font12b;
+            _lbHourTitle.Location = new System.Drawing.Point(12, 25);
+            _lbHourTitle.Size = new System.Drawing.Size(106, 20);
+            _lbHourTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            _lbHourTitle.Font = TpsFont.Font12b;
             //
             // btnEnterIPUrl
             //
@@ -1279,12 +1279,12 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         private object _initData;
         private DRAVEVIO.Robotics.WinCore.TPAppFwk.Base.ITafSite _itafSite;
         private Controller _controller;    
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label _lbYearTitle;
         private DRAVEVIO.Robotics.Tps.Windows.Forms.GroupBox _gbDate;    
-        private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.Label label5;
-        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.Label _lbMonthTitle;
+        private System.Windows.Forms.Label _lbDayTitle;
+        private System.Windows.Forms.Label _lbHourTitle;
+        private System.Windows.Forms.Label _lbMinuteTitle;
         private DRAVEVIO.Robotics.Tps.Windows.Forms.GroupBox _gbTime;
 
         private DRAVEVIO.Robotics.Tps.Windows.Forms.Button _btDayPlus;
