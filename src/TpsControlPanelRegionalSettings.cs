@@ -985,8 +985,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = false;
-                _ch = "_btYearMinus";
+                _isIncrement = false;
+                _pressedButton = "_btYearMinus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1004,8 +1004,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = true;
-                _ch = "_btYearPlus";
+                _isIncrement = true;
+                _pressedButton = "_btYearPlus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1022,8 +1022,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = false;
-                _ch = "_btMonthMinus";
+                _isIncrement = false;
+                _pressedButton = "_btMonthMinus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1041,8 +1041,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = true;
-                _ch = "_btMonthPlus";
+                _isIncrement = true;
+                _pressedButton = "_btMonthPlus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1060,8 +1060,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = false;
-                _ch = "_btDayMinus";
+                _isIncrement = false;
+                _pressedButton = "_btDayMinus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1079,8 +1079,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = true;
-                _ch = "_btDayPlus";
+                _isIncrement = true;
+                _pressedButton = "_btDayPlus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1098,8 +1098,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = false;
-                _ch = "_btHourMinus";
+                _isIncrement = false;
+                _pressedButton = "_btHourMinus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1117,8 +1117,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = true;
-                _ch = "_btHourPlus";
+                _isIncrement = true;
+                _pressedButton = "_btHourPlus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1136,8 +1136,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = false;
-                _ch = "_btMinuteMinus";
+                _isIncrement = false;
+                _pressedButton = "_btMinuteMinus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1155,8 +1155,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                _mouseDown = true;
-                _ch = "_btMinutePlus";
+                _isIncrement = true;
+                _pressedButton = "_btMinutePlus";
                 _timer1.Enabled = true;
             }
             catch (Exception ex)
@@ -1308,8 +1308,8 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         private System.Windows.Forms.Label _lbHour;
         private System.DateTime _time;
         private System.Windows.Forms.Timer _timer1 = new System.Windows.Forms.Timer();
-        private bool _mouseDown;
-        private string _ch;
+        private bool _isIncrement;
+        private string _pressedButton;
         private readonly NetworkSettings _network;
         /// <summary>
         /// Static, shared by all instances and by the cached country list keys.
@@ -1501,13 +1501,13 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         #region Timer
 
         /// <summary>
-        /// Auto-repeat while a +/- button is held. _mouseDown here means "increment" rather than
-        /// "button pressed": plus handlers set it true, minus handlers set it false. The first tick
-        /// fires after 1000 ms, then the interval drops to 500 ms so holding speeds up.
+        /// Auto-repeat while a +/- button is held. Plus handlers set _isIncrement true, minus
+        /// handlers set it false. The first tick fires after 1000 ms, then the interval drops to
+        /// 500 ms so holding speeds up.
         /// </summary>
         private void Timer1OnTick(object obj, EventArgs ea)
         {
-            if (_mouseDown)
+            if (_isIncrement)
             {
                 IncrementValue();
             }
@@ -1602,12 +1602,12 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         #region ValuesActions 
 
         /// <summary>
-        /// Applies one step to the field picked by the last button pressed (_ch). An unknown _ch
-        /// changes nothing but still marks the page dirty.
+        /// Applies one step to the field picked by the last button pressed (_pressedButton). An
+        /// unknown _pressedButton changes nothing but still marks the page dirty.
         /// </summary>
         private void IncrementValue()
         {
-            switch (_ch)
+            switch (_pressedButton)
             {
                 // Year and month use DateTime.AddYears/AddMonths, which clamp the day to the end
                 // of the target month. For example, 31 Jan plus one month gives 28 or 29 Feb, and
@@ -1654,7 +1654,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
 
         private void DecrementValue()
         {
-            switch (_ch)
+            switch (_pressedButton)
             {
                 case "_btYearMinus":
                     _time = _time.AddYears(-1);
