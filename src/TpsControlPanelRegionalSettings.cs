@@ -700,7 +700,6 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         {
             try
             {
-                bool update = false;             
                 // Cast assumes the country combo is bound to KeyValuePair<string,string> items
                 // from Countries.
                 KeyValuePair<string, string> kvp = (KeyValuePair<string, string>)_cbCountry.SelectedItem;
@@ -724,16 +723,12 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                 if (listOfZones.Count > 0)
                 {
                     _cbTimeZones.DataSource = listOfZones;
-                    update = true;
                     _isWindowDirty = true;
                     return;
                 }
                 // Only reached when no zones were found, since the match branch returns.
-                if (!update)
-                {
-                    _cbTimeZones.DataSource = null;
-                    GTPUMessageBox.Show(this, null, string.Format(_tpsRM.GetString("VIEWTIMESERVER_TXT_TIMEZONE_STRINGEMPTY_MSG"), ((KeyValuePair<string, string>)_cbCountry.SelectedItem).Key), _tpsRM.GetString("VIEWRDA_TXT_WARNING"), MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
-                }              
+                _cbTimeZones.DataSource = null;
+                GTPUMessageBox.Show(this, null, string.Format(_tpsRM.GetString("VIEWTIMESERVER_TXT_TIMEZONE_STRINGEMPTY_MSG"), kvp.Key), _tpsRM.GetString("VIEWRDA_TXT_WARNING"), MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
             }
             catch (Exception ex)
             {
@@ -878,8 +873,7 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
                           // containing '-' are quoted as in the test.
                           if (!_tbTimeServer.Text.Equals(_controller.GetTimeServer(), StringComparison.OrdinalIgnoreCase))
                             {
-                                int num = _tbTimeServer.Text.IndexOf('-');
-                                if (num > -1)
+                                if (_tbTimeServer.Text.IndexOf('-') > -1)
                                 {
                                     _controller.SetTimeServer(String.Format("\"{0}\"", _tbTimeServer.Text));
                                 }
@@ -1223,11 +1217,9 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
         /// <param name="initData"></param>
         public bool Install(object tafSite, object initData)
         {
-            {
-                _initData = initData;
-                _itafSite = tafSite as DRAVEVIO.Robotics.WinCore.TPAppFwk.Base.ITafSite;
-                return true;
-            }
+            _initData = initData;
+            _itafSite = tafSite as DRAVEVIO.Robotics.WinCore.TPAppFwk.Base.ITafSite;
+            return true;
         }
         #endregion
         #region Overrides
@@ -1486,14 +1478,14 @@ namespace DRAVEVIO.Robotics.Tps.ControlPanel
             /// Keeps the text before the first '-', trimmed. For example, "Eastern - MI" gives
             /// "Eastern". Split always returns at least one element.
             /// </summary>
-            private static string GetZoneFromComments(string p)
+            private static string GetZoneFromComments(string comments)
             {
-                string[] sp = p.Split('-');
+                string[] sp = comments.Split('-');
                 if (sp.Length > 0)
                 {
                     return sp[0].Trim();
                 }
-                return p;
+                return comments;
             }
         }
         #endregion
